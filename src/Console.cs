@@ -528,7 +528,7 @@ public class Console : MonoBehaviour
     }
     public void SwitchWeapons(int id)
     {
-         UIManager.Instance.PlaySoundEffect();
+         UIManager.Instance.PlaySoundEffect(UIManager.Audio.ui_click.ToString());
         // Choosing the weapon that is already equipped does nothing beyond the click sound.
         // Otherwise the old model and both of its effects are destroyed before the new ones load.
         if (m_weapon)

@@ -30,7 +30,7 @@ public class MainUI : MonoBehaviour {
     /// Indexed by ButtonList. The Inspector size decides how many buttons get listeners.
     /// </summary>
     [SerializeField]
-    private Button[] m_buttonList = new Button[2];
+    private Button[] m_buttonList = new Button[(int)ButtonList.Max];
 
     [SerializeField]
     private Text m_weaponClass;

@@ -9,7 +9,7 @@ public class StartUI : MonoBehaviour
     private bool m_HangUpGoldNun;//金币是否满了
     private int m_PhysicalRecoveryTime = 600;//体力恢复体力时间600秒一次
     [SerializeField]
-    private UnityEngine.UI.Button[] m_buttonList = new UnityEngine.UI.Button[2];
+    private UnityEngine.UI.Button[] m_buttonList = new UnityEngine.UI.Button[(int)ButtonList.Max];
     [SerializeField]
     private GameObject m_panel;
     [SerializeField]
@@ -77,6 +77,10 @@ public class StartUI : MonoBehaviour
     [SerializeField]
     private Text[] m_textListNew = new Text[2];
     public Fruitatlas m_fruitatlasObj;
+    /// <summary>
+    /// 时间服务器地址
+    /// </summary>
+    public string m_timeUrl = "https://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
     public static int m_passTheEheckpoint;
     /// <summary>
     /// 金币
@@ -1130,7 +1134,7 @@ public class StartUI : MonoBehaviour
     //获取时间
     IEnumerator GetTime()
     {
-        WWW www = new WWW("https://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+        WWW www = new WWW(m_timeUrl);
         yield return www;
         if (www.text != "" && www.text.Trim() != "")
         {
@@ -1165,7 +1169,7 @@ public class StartUI : MonoBehaviour
     //获取时间
     IEnumerator GetTime(bool islixian)
     {
-        WWW www = new WWW("https://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+        WWW www = new WWW(m_timeUrl);
         yield return www;
         if (www.text != "" && www.text.Trim() != "")
         {
@@ -1203,7 +1207,7 @@ public class StartUI : MonoBehaviour
     //获取时间
     IEnumerator GetAdvertisementTime(bool iskan=false)
     {
-        WWW www = new WWW("https://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+        WWW www = new WWW(m_timeUrl);
         yield return www;
         if (www.text != "" && www.text.Trim() != "")
         {

@@ -32,6 +32,16 @@ public class UIManager : MonoBehaviour
 
     public static bool m_isGame;
 
+    /// <summary>
+    /// 音效名称
+    /// </summary>
+    public enum Audio
+    {
+        ui_click,
+        levelup,
+        buy,
+    }
+
     //用于缓存 AudioClip 文件的字典列表
     private Dictionary<string, AudioClip> m_clipList = new Dictionary<string, AudioClip>();
     /// <summary>

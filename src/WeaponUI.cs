@@ -17,7 +17,7 @@ public class WeaponUI : MonoBehaviour
     [SerializeField]
     private Text[] m_textList = new Text[5];
     [SerializeField]
-    private Image[] m_imageList = new Image[4];
+    private Image[] m_imageList = new Image[6];
     [SerializeField]
     private Text[] m_level = new Text[2];
     [SerializeField]
