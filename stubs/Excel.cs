@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Text;
 
 namespace Excel
 {
@@ -13,8 +14,12 @@ namespace Excel
 
     public static class ExcelReaderFactory
     {
-        public static IExcelDataReader CreateOpenXmlReader(Stream fileStream) =>
-            new OpenXmlReader(ExcelDataReader.ExcelReaderFactory.CreateOpenXmlReader(fileStream));
+        public static IExcelDataReader CreateOpenXmlReader(Stream fileStream)
+        {
+            // ExcelDataReader 3 asks for code page 1252, which .NET serves only through this provider.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            return new OpenXmlReader(ExcelDataReader.ExcelReaderFactory.CreateOpenXmlReader(fileStream));
+        }
 
         class OpenXmlReader : IExcelDataReader
         {
