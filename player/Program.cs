@@ -75,7 +75,7 @@ namespace Player
             return owner.GetType().GetField(name, flags)?.GetValue(owner) as Button;
         }
 
-        static void Pause(bool paused)
+        public static void Pause(bool paused)
         {
             foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
                 b.GetType().GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
