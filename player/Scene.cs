@@ -17,13 +17,13 @@ namespace Player
         {
             Engine.Reset();
             var camera = new GameObject("Main Camera");
-            camera.transform.position = new Vector3(0, 0.5f, -17);
+            camera.transform.position = new Vector3(0, 2, -17);
             Camera = camera.AddComponent<Camera>();
             var shake = camera.AddComponent<ShakeCamera>();
 
             var ground = new GameObject("Ground");
-            ground.transform.position = new Vector3(0, -8.5f, 0);
-            ground.AddComponent<BoxCollider>().size = new Vector3(40, 1, 10);
+            ground.transform.position = new Vector3(0, -6, 0);
+            ground.AddComponent<BoxCollider>().size = new Vector3(40, 2, 10);
 
             new GameObject("TipsUI").AddComponent<TipsUI>();
 
@@ -58,6 +58,8 @@ namespace Player
             bullet.AddComponent<Bullet>();
             bullet.transform.parent = Get<GameObject>(console, "m_ConsoleObj").transform;
             bullet.transform.localEulerAngles = new Vector3(90, 90, 0);
+            // Fruit is thrown from the sides of the play area, above the turret.
+            Get<GameObject>(console, "m_Fruits").transform.parent = null;
             root.SetActive(true);
         }
 

@@ -68,9 +68,10 @@ public abstract class GameTest
 
     /// <summary>
     /// Plays as a player would: each frame the touch is held where the lowest fruit or power-up
-    /// in reach will be when a bullet gets there; with none in reach the touch is lifted.
+    /// in reach will be when a bullet gets there; with none in reach the touch is lifted, or held
+    /// straight up.
     /// </summary>
-    protected static void Play(float seconds, Func<bool> until = null)
+    protected static void Play(float seconds, Func<bool> until = null, bool hold = false)
     {
         for (int i = 0, n = (int)(seconds / Engine.FrameTime); i < n && (until == null || !until()); i++)
         {
@@ -79,11 +80,12 @@ public abstract class GameTest
                 .Select(m => m.GetComponent<Rigidbody>())
                 .Where(r => r != null && r.transform.position.y > weapon.y + 1 && Math.Abs(r.transform.position.x) < 5.5f)
                 .OrderBy(r => r.transform.position.y).FirstOrDefault();
-            if (aims == null) Release();
+            if (aims == null && hold) Touch(new Vector3(0, 8, 0));
+            else if (aims == null) Release();
             else
             {
                 var travel = (aims.transform.position - weapon).magnitude / Console.Instance.m_weapon.m_bulletSpeed;
-                Touch(aims.transform.position + aims.velocity * travel + Physics.gravity * (travel * travel / 2));
+                Touch(aims.transform.position + aims.velocity * travel + (aims.useGravity ? Physics.gravity * (travel * travel / 2) : Vector3.zero));
             }
             Engine.Step();
         }
@@ -94,5 +96,21 @@ public abstract class GameTest
     protected static void StartLevel()
     {
         Click("StartUI", "StartGameBut");
+    }
+
+    protected static int Kills => Get<int>(Console.Instance, "m_annihilationNumber");
+    protected static float HP(Target target) => Get<float>(target, "m_HP");
+    protected static int PlayedCount(string clip) => AudioSource.Played.Count(c => c == "Sound/" + clip);
+
+    /// <summary>A fruit held still at a point, made as Console.AddFruits makes one.</summary>
+    protected static Target Fruit(Vector3 position)
+    {
+        var obj = (GameObject)CommonMethods.ResourcesLoad("Fruits/1001");
+        obj.transform.position = position;
+        obj.GetComponent<Rigidbody>().useGravity = false;
+        var target = obj.GetComponent<Target>();
+        MainUI.Instance.AddBloodvolumeUI(target);
+        target.Initial();
+        return target;
     }
 }
