@@ -184,4 +184,78 @@ public class PlayTests : GameTest
 
         Assert.True(HP(beside) < beside.m_HPMax);
     }
+
+    [Fact]
+    public void LaterLevelsThrowMoreFruitFasterAndNeedMoreKills()
+    {
+        PlayerPrefs.SetInt("m_Level", 50);
+        Restart();
+        StartLevel();
+
+        Assert.Equal(17, Get<int>(Console.Instance, "m_quantityNew"));
+        Assert.Equal(0.818f, Get<float>(Console.Instance, "m_targetBirthIntervalMaxNew"), 3);
+        Assert.Equal(17 * 3 + 17 * 3, Get<int>(Console.Instance, "m_gateProgressMax"));
+    }
+
+    [Fact]
+    public void AClassicLevelIsWonAtItsKillCount()
+    {
+        StartLevel();
+        for (var i = 0; i < 89; i++) Console.Instance.PassOrNot();
+        Assert.False(Settled);
+
+        Console.Instance.PassOrNot();
+
+        Assert.True(Settled);
+        Assert.True(SettlementIcons[0].activeSelf);
+    }
+
+    [Fact]
+    public void AStreakOfThreePaysOnceItEndsAndAPauseBetweenKillsRestartsIt()
+    {
+        StartLevel();
+        for (var i = 0; i < 3; i++) Console.Instance.PassOrNot();
+        Wait(2.1f);
+        Assert.Equal(24, MainUI.Instance.m_fruitGoldCoin);
+
+        Console.Instance.PassOrNot();
+        Console.Instance.PassOrNot();
+        Wait(2.1f);
+
+        Assert.Equal(24, MainUI.Instance.m_fruitGoldCoin);
+    }
+
+    [Fact]
+    public void TheSecondDeathEndsTheLevel()
+    {
+        StartLevel();
+        for (var i = 0; i < 1800 && Console.Instance.m_maiHP > 0; i++) Engine.Step();
+        Click("MainUI", "ResurrectionBut");
+        for (var i = 0; i < 1800 && Console.Instance.m_maiHP > 0; i++) Engine.Step();
+
+        Assert.True(Settled);
+        Assert.True(SettlementIcons[1].activeSelf);
+        Assert.False(Shown(MainUI.Instance, "m_resurrectionObj"));
+    }
+
+    [Fact]
+    public void PowerUpsRaiseDamageStopHeatAndGiveOrTakeAHeart()
+    {
+        StartLevel();
+        Console.Instance.SetBuff(0, 2, 1);
+        Assert.Equal(40, Console.Instance.m_Ressivity);
+        Wait(1.2f);
+        Assert.Equal(20, Console.Instance.m_Ressivity);
+
+        Console.Instance.SetBuff(2, 1, 5);
+        Touch(new Vector3(0, 8, 0));
+        Wait(1);
+        Assert.Equal(0, Console.Instance.m_calorificValue);
+        Assert.True(PlayedCount("Gunshot/gun_101") > 3);
+
+        Console.Instance.SetBuff(4, 1, 0);
+        Assert.Equal(4, Console.Instance.m_maiHP);
+        Console.Instance.SetBuff(3, 1, 0);
+        Assert.Equal(5, Console.Instance.m_maiHP);
+    }
 }

@@ -220,4 +220,49 @@ public class StartScreenTests : GameTest
         Assert.Equal(101, Console.Instance.m_weapon.m_id);
         Assert.Equal(101, UIManager.m_CurrentWeapons);
     }
+
+    [Fact]
+    public void IdleGoldFlagsFullAfterAnHourAndStopsAtEighteen()
+    {
+        PlayerPrefs.SetString("m_HangUpGold", "90");
+        Wait(10);
+        Click("StartUI", "HangUpGoidBut");
+        Assert.Equal(90, Gold);
+        Assert.False(Shown(UI.m_StartUI, "m_HangUpObj"));
+
+        PlayerPrefs.SetString("m_HangUpGold", "5000");
+        Wait(10);
+        Assert.True(Shown(UI.m_StartUI, "m_goid"));
+        Click("StartUI", "HangUpGoidBut");
+        Click("StartUI", "HangUpBut1");
+
+        Assert.Equal(90 + 1640, Gold);
+    }
+
+    [Fact]
+    public void TimeAwayGivesAStaminaPointPerStepOfTheCountdown()
+    {
+        Wait(1);
+        SetStamina(0);
+        PlayerPrefs.SetInt("m_PhysicalRecovery", 600);
+        Server.Shift = TimeSpan.FromSeconds(2100);
+
+        Player.Program.Pause(true);
+        Player.Program.Pause(false);
+
+        Assert.Equal(2, PlayerPrefs.GetInt("m_Spiritd"));
+        Assert.InRange(PlayerPrefs.GetInt("m_PhysicalRecovery"), 297, 300);
+    }
+
+    [Fact]
+    public void SignInDayWrapsFromSevenToOne()
+    {
+        PlayerPrefs.SetInt("m_SignInDay", 7);
+        Server.Shift = TimeSpan.FromDays(1);
+
+        Click("StartUI", "ButtonNew2");
+
+        Assert.Equal(1, StartUI.m_SignInDay);
+        Assert.Equal(2, StartUI.m_IssignInDay);
+    }
 }
