@@ -70,6 +70,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             var copy = CopyTree(original, null, map);
+            copy.name = original.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             Engine.Roots.Add(copy);
