@@ -141,10 +141,10 @@ namespace UnityEngine
         {
             if (m_destroyed) return;
             foreach (var child in transform.m_children.ToArray()) child.gameObject.DestroyNow();
-            var wasActive = activeInHierarchy;
             foreach (var c in m_components.ToArray())
             {
-                if (c is MonoBehaviour mb && wasActive && mb.m_awoken) mb.Call("OnDestroy");
+                if (c is MonoBehaviour mb && mb.m_enabledCalled) mb.Call("OnDisable");
+                if (c is MonoBehaviour awoken && awoken.m_awoken) awoken.Call("OnDestroy");
                 c.m_destroyed = true;
             }
             m_destroyed = true;
@@ -167,10 +167,10 @@ namespace UnityEngine
         {
             if (m_destroyed) return;
             if (this is Transform) { m_gameObject.DestroyNow(); return; }
-            if (this is MonoBehaviour mb && mb.m_awoken && m_gameObject.activeInHierarchy)
+            if (this is MonoBehaviour mb)
             {
                 if (mb.m_enabledCalled) mb.Call("OnDisable");
-                mb.Call("OnDestroy");
+                if (mb.m_awoken) mb.Call("OnDestroy");
             }
             m_destroyed = true;
             m_gameObject.m_components.Remove(this);
