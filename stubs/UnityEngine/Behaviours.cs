@@ -40,19 +40,24 @@ namespace UnityEngine
         internal bool m_awoken, m_started, m_enabledCalled;
         internal readonly List<(string method, float time)> m_invokes = new List<(string, float)>();
 
+        static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
+
+        /// <summary>Finds a script's method by name, private ones included, as Unity does; looked up once a type.</summary>
+        static MethodInfo Find(Type type, string method)
+        {
+            if (s_methods.TryGetValue((type, method), out var found)) return found;
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                found = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
+                                    null, Type.EmptyTypes, null);
+            return s_methods[(type, method)] = found;
+        }
+
         internal void Call(string method)
         {
-            for (var t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                var m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                                    null, Type.EmptyTypes, null);
-                if (m != null)
-                {
-                    try { m.Invoke(this, null); }
-                    catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-                    return;
-                }
-            }
+            var m = Find(GetType(), method);
+            if (m == null) return;
+            try { m.Invoke(this, null); }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
         internal void Send(string method, object arg)
