@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && s_down;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_up;
-        public static bool GetMouseButton(int button) => button == 0 && s_held;
 
         public static Touch GetTouch(int index)
         {
@@ -178,7 +177,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => m_bools[name] = value;
-        public bool GetBool(string name) => m_bools.TryGetValue(name, out var v) && v;
     }
 
     public class MeshRenderer : Behaviour { }
