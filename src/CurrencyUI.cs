@@ -423,8 +423,12 @@ public class CurrencyUI : MonoBehaviour {
             case (int)ButtonList.Exchange:
                 {
                     // The grant uses the value SetExchange last computed, so SetExchange must
-                    // follow every change to m_ExchangeDiamonds.
-                    AddDiamonds(-m_ExchangeDiamonds);
+                    // follow every change to m_ExchangeDiamonds. Nothing is granted when the
+                    // diamonds are refused.
+                    if (!AddDiamonds(-m_ExchangeDiamonds))
+                    {
+                        break;
+                    }
 
                     if (m_ExchangeNun)
                     {

@@ -109,6 +109,13 @@ public class ArsenalTests : GameTest
         Assert.Equal(1, Diamonds);
         Assert.Equal(606, Gold);
         Assert.False(Shown(UI.m_CurrencyUI, "m_Exchange"));
+
+        Click("CurrencyUI", "Gold");
+        Click("CurrencyUI", "PhysicalStrengthUpBut1");
+        Click("CurrencyUI", "Exchange");
+
+        Assert.Equal(0, Diamonds);
+        Assert.Equal(606, Gold);
     }
 
     [Fact]
