@@ -51,8 +51,9 @@ public class SignIn : MonoBehaviour
     //领取奖励
     public void OnClick(int isTwe = 1)
     {
-        // Only the current sign-in day pays out; clicks on any other day do nothing.
-        if (StartUI.m_SignInDay == m_data.m_day)
+        // Only the current sign-in day pays out, and only while a claim is left; other clicks do
+        // nothing.
+        if (StartUI.m_SignInDay == m_data.m_day && StartUI.m_IssignInDay > 0)
         {
             if (StartUI.m_IssignInDay == 2)
             {
