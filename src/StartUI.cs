@@ -1147,14 +1147,14 @@ public class StartUI : MonoBehaviour
             datetimeStr = datetime.ToString();
             // Any change in year, month or day counts as a new day. A new day gives three
             // endless-mode runs, re-opens both sign-in buttons (state 2) and advances the sign-in
-            // day, wrapping from 7 back to 1.
+            // day, wrapping from 7 back to 1; with no stored day yet, it starts on day 1.
             string day = datetime.Year + "-" + datetime.Month + "_" + datetime.Day;
             if (PlayerPrefs.GetString("Day") != day)
             {
                 m_EndlessModeNum = 3;
                 m_IssignInDay = 2;
                 PlayerPrefs.SetString("Day", day);
-                if (m_SignInDay == 7)
+                if (m_SignInDay == 7 || PlayerPrefs.GetInt("m_SignInDay") == 0)
                 {
                     m_SignInDay = 1;
                 }

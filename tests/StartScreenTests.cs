@@ -142,15 +142,16 @@ public class StartScreenTests : GameTest
     {
         Click("StartUI", "ButtonNew2");
         Click("StartUI", "SignInBut1");
-        Assert.Equal(5, Diamonds);
+        Assert.Equal(1, StartUI.m_SignInDay);
+        Assert.Equal(503, Gold);
         Assert.False(UI.m_StartUI.transform.Cast<Transform>().First(t => t.name == "m_buttonList[19]").gameObject.activeSelf);
 
         Server.Shift = TimeSpan.FromDays(1);
         Click("StartUI", "ButtonNew2");
-        Assert.Equal(3, StartUI.m_SignInDay);
+        Assert.Equal(2, StartUI.m_SignInDay);
         Click("StartUI", "SignInBut2");
 
-        Assert.Equal(2 * 607, Gold);
+        Assert.Equal(2 * 5, Diamonds);
     }
 
     [Fact]
