@@ -537,12 +537,12 @@ public class StartUI : MonoBehaviour
     /// </summary>
     public void CumulativeFailure()
     {
-        // The trial button is shown only while this value is between 1 and 100. After a trial is
-        // taken, AdvertisingClosed11 stores a weapon id here in place of a count.
-        if (m_CumulativeFailure >= 1 && m_CumulativeFailure <= 100)
+        // The trial button is shown only while this value is between 1 and 100 and a trial weapon
+        // is left above the current level. After a trial is taken, AdvertisingClosed11 stores a
+        // weapon id here in place of a count.
+        if (m_CumulativeFailure >= 1 && m_CumulativeFailure <= 100 && OnTrialWeapon() != null)
         {
             m_buttonList[(int)ButtonList.OnTrial].gameObject.SetActive(true);
-            // This assumes OnTrialWeapon finds a weapon. A null result would throw on m_id.
             Sprite img = Resources.Load(string.Format("WeaponIcon/icon_weapon_{0}", OnTrialWeapon().m_id), typeof(Sprite)) as Sprite;
             m_OnTrialIcon.overrideSprite = img;
         }

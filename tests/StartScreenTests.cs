@@ -220,6 +220,11 @@ public class StartScreenTests : GameTest
 
         Assert.Equal(101, Console.Instance.m_weapon.m_id);
         Assert.Equal(101, UIManager.m_CurrentWeapons);
+
+        PlayerPrefs.SetInt("m_Level", 99);
+        StartUI.m_CumulativeFailure = 1;
+        Restart();
+        Assert.Throws<ArgumentException>(() => Click("StartUI", "OnTrial"));
     }
 
     [Fact]
