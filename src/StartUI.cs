@@ -208,34 +208,33 @@ public class StartUI : MonoBehaviour
         set
         {
             // The value is the number of seconds left until the next stamina point. Each threshold
-            // grants one point and pushes the value back up, so one write grants at most five
-            // points. Tracing the checks, a second point needs value <= -1200 and a fifth needs
-            // value <= -8400. Example: -1500 becomes -900 (first point), then 300 (second point),
-            // and the countdown stays at 300.
+            // grants one point and pushes the value back up by one 600-second step, so one write
+            // grants at most five points. Example: -1500 becomes -900 (first point), -300 (second
+            // point), then 300 (third point), and the countdown stays at 300.
             if (value <= 0)
             {
                 UIManager.Instance.m_CurrencyUI.AddSpiritdNew(1);
                 value += m_PhysicalRecoveryTime;
             }
-            if (value <= -m_PhysicalRecoveryTime)
+            if (value <= 0)
             {
                 UIManager.Instance.m_CurrencyUI.AddSpiritdNew(1);
-                value += (m_PhysicalRecoveryTime * 2);
+                value += m_PhysicalRecoveryTime;
             }
-            if (value <= -(m_PhysicalRecoveryTime * 2))
+            if (value <= 0)
             {
                 UIManager.Instance.m_CurrencyUI.AddSpiritdNew(1);
-                value += (m_PhysicalRecoveryTime * 3);
+                value += m_PhysicalRecoveryTime;
             }
-            if (value <= -(m_PhysicalRecoveryTime * 3))
+            if (value <= 0)
             {
                 UIManager.Instance.m_CurrencyUI.AddSpiritdNew(1);
-                value += (m_PhysicalRecoveryTime * 4);
+                value += m_PhysicalRecoveryTime;
             }
-            if (value <= -(m_PhysicalRecoveryTime * 4))
+            if (value <= 0)
             {
                 UIManager.Instance.m_CurrencyUI.AddSpiritdNew(1);
-                value += (m_PhysicalRecoveryTime * 5);
+                value += m_PhysicalRecoveryTime;
             }
 
             // If the value is still not positive after five points, the countdown restarts at the

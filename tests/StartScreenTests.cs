@@ -256,7 +256,7 @@ public class StartScreenTests : GameTest
         Player.Program.Pause(true);
         Player.Program.Pause(false);
 
-        Assert.Equal(2, PlayerPrefs.GetInt("m_Spiritd"));
+        Assert.Equal(3, PlayerPrefs.GetInt("m_Spiritd"));
         Assert.InRange(PlayerPrefs.GetInt("m_PhysicalRecovery"), 297, 300);
     }
 
