@@ -123,7 +123,7 @@ public class CommonMethods : MonoBehaviour {
   public static string[,] LoadInfoNew(string path) {
     var        vdTXT
         = Resources.Load("MyText" + path) as TextAsset; //与excel不同，txt文件夹要改变后缀名写，读取时直接读取原名字
-    // Rows are split on '\n' only, so a CRLF file leaves '\r' on the last cell of each row.
+    // Rows are split on '\n', and a CRLF file's '\r' is trimmed off each row.
     var txt
         = vdTXT.text.Split('\n'); //vdTXT.text.Split（）得之后txt文件落地字符存储串数组对象txt，包含每行数据（以换行符分割）
     var       row = int.Parse(txt[0].Split(',')[0]); //文件头存储行和列
@@ -133,7 +133,7 @@ public class CommonMethods : MonoBehaviour {
     // Lines 1..row hold data because line 0 is the header; fewer lines than the header says will
     // throw.
     for (int i = 1; i < row + 1; i++) {
-      string[] list = txt[i].Split(','); //每次取一行，获得分割后数组
+      string[] list = txt[i].TrimEnd('\r').Split(','); //每次取一行，获得分割后数组
       for (int j = 0; j < col; j++) {
         sheet[i - 1,
               j] = list[j];

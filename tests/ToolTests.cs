@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -35,12 +36,18 @@ public class ToolTests
     [Fact]
     public void TableConversionDropsTheHeaderAndWritesTheTextTheGameReads()
     {
-        var path = Path.Combine(Path.GetTempPath(), "SignIn_" + Path.GetRandomFileName());
+        var name = "SignIn_" + Path.GetFileNameWithoutExtension(Path.GetRandomFileName());
+        var path = Path.Combine(AppContext.BaseDirectory, "Resources", "MyText", name);
         WriteXlsx(path + ".xlsx", new[] { new[] { "day", "type", "num" }, new[] { "1", "0", "100" }, new[] { "2", "1", "5" } });
 
         var sheet = CommonMethods.LoadInfo(path);
 
         Assert.Equal(new[,] { { "1", "0", "100" }, { "2", "1", "5" } }, sheet);
         Assert.Equal("2,3\n1,0,100\n2,1,5\n", File.ReadAllText(path + ".txt").Replace("\r\n", "\n"));
+        Assert.Equal(sheet, CommonMethods.LoadInfoNew("/" + name));
+
+        File.WriteAllText(path + "_crlf.txt", "1,2\r\na,b\r\n");
+        Assert.Equal(new[,] { { "a", "b" } }, CommonMethods.LoadInfoNew("/" + name + "_crlf"));
+        foreach (var file in Directory.GetFiles(Path.GetDirectoryName(path), name + "*")) File.Delete(file);
     }
 }
