@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Text.RegularExpressions;
 using Excel;
 
 using UnityEngine;
@@ -95,8 +96,8 @@ public class CommonMethods : MonoBehaviour {
         FileInfo(path + ".txt");
 
     var sw = fileInfo.CreateText();
-    // The header line is "rows,cols", then one comma-joined line per row. Cell text containing a
-    // comma will shift columns when read back.
+    // The header line is "rows,cols", then one comma-joined line per row. A cell holding a comma
+    // or a quote is written in quotes, its quotes doubled, so its columns read back in place.
     sw.WriteLine("" + data.GetLength(0)
                + ","
                + data.GetLength(1)); //第一行文件头
@@ -104,12 +105,13 @@ public class CommonMethods : MonoBehaviour {
       string str = "";
 
       for (int j = 0; j < data.GetLength(1); j++) {
+        string cell = data[i, j].Contains(",") || data[i, j].Contains("\"")
+                          ? "\"" + data[i, j].Replace("\"", "\"\"") + "\""
+                          : data[i, j];
         if (j == 0) {
-          str += data[i,
-                      j];
+          str += cell;
         } else {
-          str += "," + data[i,
-                            j];
+          str += "," + cell;
         }
       }
 
@@ -133,7 +135,10 @@ public class CommonMethods : MonoBehaviour {
     // Lines 1..row hold data because line 0 is the header; fewer lines than the header says will
     // throw.
     for (int i = 1; i < row + 1; i++) {
-      string[] list = txt[i].TrimEnd('\r').Split(','); //每次取一行，获得分割后数组
+      var list = new List<string>(); //每次取一行，获得分割后数组
+      foreach (Match cell in Regex.Matches(txt[i].TrimEnd('\r'), "(?<=^|,)(?:\"((?:[^\"]|\"\")*)\"|[^,]*)")) {
+        list.Add(cell.Groups[1].Success ? cell.Groups[1].Value.Replace("\"\"", "\"") : cell.Value);
+      }
       for (int j = 0; j < col; j++) {
         sheet[i - 1,
               j] = list[j];

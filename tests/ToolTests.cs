@@ -38,12 +38,12 @@ public class ToolTests
     {
         var name = "SignIn_" + Path.GetFileNameWithoutExtension(Path.GetRandomFileName());
         var path = Path.Combine(AppContext.BaseDirectory, "Resources", "MyText", name);
-        WriteXlsx(path + ".xlsx", new[] { new[] { "day", "type", "num" }, new[] { "1", "0", "100" }, new[] { "2", "1", "5" } });
+        WriteXlsx(path + ".xlsx", new[] { new[] { "day", "type", "note" }, new[] { "1", "0", "100" }, new[] { "2", "1", "a,b" } });
 
         var sheet = CommonMethods.LoadInfo(path);
 
-        Assert.Equal(new[,] { { "1", "0", "100" }, { "2", "1", "5" } }, sheet);
-        Assert.Equal("2,3\n1,0,100\n2,1,5\n", File.ReadAllText(path + ".txt").Replace("\r\n", "\n"));
+        Assert.Equal(new[,] { { "1", "0", "100" }, { "2", "1", "a,b" } }, sheet);
+        Assert.Equal("2,3\n1,0,100\n2,1,\"a,b\"\n", File.ReadAllText(path + ".txt").Replace("\r\n", "\n"));
         Assert.Equal(sheet, CommonMethods.LoadInfoNew("/" + name));
 
         File.WriteAllText(path + "_crlf.txt", "1,2\r\na,b\r\n");
