@@ -583,6 +583,8 @@ public class MainUI : MonoBehaviour {
 
         Font font = Font.CreateDynamicFontFromOSFont("Arial", 25);
         font.RequestCharactersInTexture(str);
+        // The font is only asked for the glyphs, so it is destroyed at once instead of piling up.
+        Destroy(font);
         // Estimated width: '.' counts 5, K/M/B/T count 30, '1' counts 13, and other digits count
         // 30. "1.5K" gives 78. Any other character makes int.Parse throw.
         for (int i = 0; i < str.Length; i++)
