@@ -60,6 +60,11 @@ public class Boss : MonoBehaviour {
 
   //移动
   void Update() {
+    // A dead boss only waits for its destroy: it no longer moves, throws fruit or changes face.
+    if (m_HP <= 0f) {
+      return;
+    }
+
     // Fall speed is capped at 8 units per second.
     if (m_rigidbody && m_rigidbody.velocity.y < -8.0f) {
       m_rigidbody.velocity = new Vector3(m_rigidbody.velocity.x,
