@@ -19,8 +19,8 @@ public class Buff : MonoBehaviour {
   public  float        m_numerical = 0.5f; //效果数值
   public  float        m_duration  = 3;   //持续时间
   public  BloodVolumeUI   m_bloodVolume; //血量物体
-  private float        power;         //力矩
-  private float        powerNew;      //力矩
+  private float        power    = 1;  //力矩
+  private float        powerNew = 1;  //力矩
   public  SphereCollider  m_baozha;
 
   public void Initial() {
@@ -111,7 +111,7 @@ public class Buff : MonoBehaviour {
 
         float num = transform.position.x - collision.gameObject.transform
                                                     .position.x;
-        // power and powerNew are never assigned here, so the knockback velocity works out to zero.
+        // Knockback pushes the power-up away from the bullet, as Boss does.
         gameObject.GetComponent<Rigidbody>().velocity = new Vector3(num
               * power,
               powerNew,
