@@ -298,9 +298,8 @@ public class Console : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))        //判断鼠标左键是否按下   
         {
-            // Input.GetTouch(0) assumes at least one touch is active, so a mouse click without a
-            // touch does not reach this check.
-            if (!myEventSystem.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+            // A mouse click without a touch asks about the mouse pointer (-1).
+            if (!myEventSystem.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
             {
                 Debug.Log("没有UI");
                 m_shoot = true;

@@ -23,6 +23,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && s_down;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_up;
 
+        public static int touchCount => s_held || s_up ? 1 : 0;
+
         public static Touch GetTouch(int index)
         {
             if (!s_held && !s_up) throw new ArgumentException("Index out of bounds.");
