@@ -520,10 +520,12 @@ public class UIManager : MonoBehaviour
     public void StartZhenDong()
     {
         // Relies on AndroidJavaClass, so it needs an Android player.
-        AndroidJavaClass jc = new AndroidJavaClass("com.pellatia.fruitfalling.mylibrary001.Test2Unity");
+        // Both Java handles are released when the method returns.
+        using AndroidJavaClass jc = new AndroidJavaClass("com.pellatia.fruitfalling.mylibrary001.Test2Unity");
         //震动的时间
         long[] pattern = new long[] { 0, 20 };
         Debug.LogError("震动");
-        jc.CallStatic<AndroidJavaObject>("GetInstance", gameObject.name).Call("SetVibrator", pattern, -1);
+        using AndroidJavaObject instance = jc.CallStatic<AndroidJavaObject>("GetInstance", gameObject.name);
+        instance.Call("SetVibrator", pattern, -1);
     }
 }

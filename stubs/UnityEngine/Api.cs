@@ -194,10 +194,11 @@ namespace UnityEngine
         public static void Vibrate() => Debug.Log("Handheld.Vibrate");
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string m_name;
         public AndroidJavaObject(string name) { m_name = name; }
+        public void Dispose() { }
         public void Call(string methodName, params object[] args) =>
             Debug.Log($"Android {m_name}.{methodName}({string.Join(", ", args.Select(a => a is Array x ? "[" + string.Join(",", x.Cast<object>()) + "]" : a))})");
     }
