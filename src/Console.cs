@@ -859,13 +859,13 @@ public class Console : MonoBehaviour
         var offsetCoefficientX = UnityEngine.Random.Range(m_offsetCoefficientMinX, m_offsetCoefficientMaxX);
         var offsetCoefficientY = UnityEngine.Random.Range(m_offsetCoefficientMinY, m_offsetCoefficientMaxY);
 
-        // tempNum is drawn from 0 to m_weightMax minus one, and the ranges are tested inclusively
-        // at both ends. A value that sits on a boundary therefore goes to the earlier fruit. With
-        // weights 10 and 5, a draw of 10 picks the first fruit, so it covers 11 of 15 draws.
+        // tempNum is drawn from 0 to m_weightMax minus one, and each fruit takes the draws from
+        // its start up to, not including, its start plus its weight. With weights 10 and 5, draws
+        // 0 to 9 pick the first fruit and 10 to 14 the second.
         int tempNum = UnityEngine.Random.Range(0, m_weightMax);
         for (int n = 0; n < m_fruitList.Count; n++)
         {
-            if (tempNum >= m_fruitList[n].m_weightNew && tempNum <= m_fruitList[n].m_weightNew + m_fruitList[n].m_weight)
+            if (tempNum >= m_fruitList[n].m_weightNew && tempNum < m_fruitList[n].m_weightNew + m_fruitList[n].m_weight)
             {
                 obj = CommonMethods.ResourcesLoad(string.Format("Fruits/{0}", m_fruitList[n].m_id)) as GameObject;
                 break;
