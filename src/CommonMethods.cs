@@ -42,15 +42,16 @@ public class CommonMethods : MonoBehaviour {
   //读取excel文件 
   private static DataSet ReadExcel(string path) {
     Debug.Log(path + "read");
-    var       mFile = File.Open(path,
+    using var mFile = File.Open(path,
                                 FileMode.Open,
                                 FileAccess.Read,
                                 FileShare.Read); //构造文件流 
-    IExcelDataReader excelReader =
+    using IExcelDataReader excelReader =
         ExcelReaderFactory
            .CreateOpenXmlReader(mFile); //调用Excel.ExcelReaderFactory构造IExcelDataReader类型的示例 
     DataSet ds = excelReader.AsDataSet();
-    // The stream is closed only after AsDataSet has read the whole workbook into memory.
+    // The stream is closed after AsDataSet has read the whole workbook into memory; the reader
+    // and the stream are also released when reading fails.
     mFile.Close();
 
     return ds;
