@@ -430,8 +430,7 @@ public class StartUI : MonoBehaviour
         if (m_IssignInDay > 0 && m_iskaishi == 1)
         {
             SetSignInObj();
-            // Each call makes new copies of the sign-in icon and overwrites m_signInIconList
-            // entries.
+            // Each call makes new copies of the sign-in icon in place of the old ones.
             AddItme();
             StartCoroutine(GetTime());
         }
@@ -1054,6 +1053,11 @@ public class StartUI : MonoBehaviour
             }
             SignIn val= skinList.GetComponent<SignIn>();
             val.SetData(m_signInData[i]);
+            // The copy made by the last call is destroyed, so the icons do not stack up.
+            if (m_signInIconList[i])
+            {
+                Destroy(m_signInIconList[i].gameObject);
+            }
             m_signInIconList[i] = val;
         }
     }
