@@ -559,9 +559,8 @@ public class StartUI : MonoBehaviour
             return;
         }
         var isNotWords = false;
-        // Only fruits from the current atlas page onward are scanned, so entries before m_num do
-        // not light the red dot.
-        for (int i = m_num; i < Console.Instance.m_fruitList.Count; i++)
+        // Every fruit is scanned, whichever atlas page is shown.
+        for (int i = 0; i < Console.Instance.m_fruitList.Count; i++)
         {
             if (FruitBookRedDot(Console.Instance.m_fruitList[i].m_id))
             {
