@@ -538,10 +538,11 @@ public class StartUI : MonoBehaviour
         // The trial button is shown only while this value is between 1 and 100 and a trial weapon
         // is left above the current level. After a trial is taken, AdvertisingClosed11 stores a
         // weapon id here in place of a count.
-        if (m_CumulativeFailure >= 1 && m_CumulativeFailure <= 100 && OnTrialWeapon() != null)
+        WeaponData weapon = OnTrialWeapon();
+        if (m_CumulativeFailure >= 1 && m_CumulativeFailure <= 100 && weapon != null)
         {
             m_buttonList[(int)ButtonList.OnTrial].gameObject.SetActive(true);
-            Sprite img = Resources.Load(string.Format("WeaponIcon/icon_weapon_{0}", OnTrialWeapon().m_id), typeof(Sprite)) as Sprite;
+            Sprite img = Resources.Load(string.Format("WeaponIcon/icon_weapon_{0}", weapon.m_id), typeof(Sprite)) as Sprite;
             m_OnTrialIcon.overrideSprite = img;
         }
         else
