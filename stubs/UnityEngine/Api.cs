@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            if (!s_held && !s_up) throw new ArgumentException("Index out of bounds.");
+            if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
             return new Touch { fingerId = 0 };
         }
 
